@@ -108,13 +108,14 @@ namespace RNG {
 				iExceptionCount = 0;
 			}
 			// Range size minus exceptions, and for unique draws minus the request too. For 1..10
-			// with 2 exceptions, 8 unique values leave 0 and pass, while 9 throw. The count
-			// assumes the listed exceptions are distinct and inside the range.
+			// with 2 exceptions, 8 unique values leave 0 and pass, while 9 throw. Non-unique draws
+			// need one value left. The count assumes the listed exceptions are distinct and inside
+			// the range.
 			int MaxPossibleN = (iTo - iFrom + 1) - iExceptionCount;
 			if(iCommand == GET_UNIQUE) {
 				MaxPossibleN -= iRequestCount;
 			}
-			if (MaxPossibleN < 0) {
+			if (MaxPossibleN < (iCommand == GET_UNIQUE ? 0 : 1)) {
 				throw new Exception(string.Format(
 				    "Error in {0}: Available Numbers = {1} (iFrom: {2} iTo: {3} iRequestedCount: {4} iExceptionCount: {5}",
                     sSrcFuncName, MaxPossibleN, iFrom, iTo, iRequestCount, iExceptionCount));
