@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour
 	}
 	#endregion
 
-	public Room CurrentFoyerRoom { get { return LevelFactory.Instance.foyerRoomPool[level_number]; } }
+	public Room CurrentFoyerRoom { get; private set; }
 	private bool game_started;
 	private bool player_select_mode;
 
@@ -232,7 +232,7 @@ public class GameManager : MonoBehaviour
 
 		// Building the level sets current_room, which the Start action later uses to centre the
 		// camera.
-		current_room = LevelFactory.Instance.CreateLevel(level_number);
+		current_room = CurrentFoyerRoom = LevelFactory.Instance.CreateLevel(level_number);
 
 		Vector3 room_position = new Vector3(-current_room.transform.position.x, -current_room.transform.position.y, 0);
 		instance.transform.position += room_position;

@@ -173,11 +173,11 @@ public class LevelFactory : MonoBehaviour
 
 
 		//Generate turret enemies
-		for (int i = 0; i < BASE_TURRET_ENEMY_COUNT_PER_LEVEL; i++)
+		for (int i = 0; i < BASE_TURRET_ENEMY_COUNT_PER_LEVEL && _levelRooms.Exists(r => r != bossRoom && r != startRoom && !r.gameObject.name.ToLower().Contains("spike")); i++)
 		{
 			Room turretRoomChoice = Utility.RandomElement<Room>(_levelRooms);
 			// Turrets never go in the boss room, the foyer or any room whose name contains
-			// "spike"; if every room is excluded this loop does not end.
+			// "spike"; when every room is excluded, no turret is placed.
 			while (turretRoomChoice == bossRoom || turretRoomChoice == startRoom || turretRoomChoice.gameObject.name.ToLower().Contains("spike"))
 				turretRoomChoice = Utility.RandomElement<Room>(_levelRooms);
 			// A room with two or more turrets skips that draw, so fewer than three turrets may

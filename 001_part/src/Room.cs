@@ -251,8 +251,8 @@ public class Room : MonoBehaviour
     /// </summary>
     public virtual DOOR_DIRECTION GetRandomUnusedDoor()
     {
-        // Random values are 1-based. Used directions are shifted by +1 to match, and the result is
-        // shifted back by 1.
+        // Random values are 1-based. The list positions of used directions are shifted by +1 to
+        // match, and the result is shifted back by 1.
         int[] randomDoor = new int[1];
 
         //This creates a very crude but effective way of excluding the previous rooms connected directions
@@ -260,14 +260,11 @@ public class Room : MonoBehaviour
         int counter = 0;
         foreach (KeyValuePair<DOOR_DIRECTION, Room> connection in _usedDoors)
         {
-            rooms_used[counter] = (int)connection.Key + 1;
+            rooms_used[counter] = _availableConnections.IndexOf(connection.Key) + 1;
             counter++;
         }
 
-        // The excluded values are enum values, but the result indexes _availableConnections.
-        // Exclusion only matches when each direction sits at the list position equal to its enum
-        // value. With every value excluded, no door is left to pick; HasUnusedDoor tests that
-        // case.
+        // With every position excluded, no door is left to pick; HasUnusedDoor tests that case.
         RNG.Random.GetExceptionUniqueRandomNumbers(1, _availableConnections.Count, 1, randomDoor, rooms_used, rooms_used.Length);
         randomDoor[0] -= 1;
         return _availableConnections[randomDoor[0]];

@@ -42,7 +42,7 @@ namespace UnityEngine
 
         internal static void RequestLoad(string name) { sceneToLoad = name; }
 
-        /// <summary>One frame: physics, Start, Update, invokes, coroutines, animators, tweens, end of frame.</summary>
+        /// <summary>One frame: Start, physics, Update, invokes, coroutines, animators, tweens, end of frame.</summary>
         public static void RunFrame(float deltaTime)
         {
             Time.frameCount++;
@@ -51,13 +51,13 @@ namespace UnityEngine
             Time.unscaledTime += deltaTime;
             Time.time += Time.deltaTime;
 
-            Physics2D.Step(Time.deltaTime);
-            MonoBehaviour[] scripts = Live<MonoBehaviour>();
-            foreach (MonoBehaviour m in scripts.Where(m => m.awoken && !m.started && m.isActiveAndEnabled))
+            foreach (MonoBehaviour m in Live<MonoBehaviour>().Where(m => m.awoken && !m.started && m.isActiveAndEnabled))
             {
                 m.started = true;
                 Send(m, "Start", null);
             }
+            Physics2D.Step(Time.deltaTime);
+            MonoBehaviour[] scripts = Live<MonoBehaviour>();
             foreach (MonoBehaviour m in scripts.Where(m => m.started && m.isActiveAndEnabled)) Send(m, "Update", null);
             foreach (Invoke i in invokes.ToArray())
             {
