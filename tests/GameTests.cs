@@ -68,6 +68,7 @@ public class GameTests
     public void UsingADoorMovesTheWorldToTheNextRoomAndFillsItOnce()
     {
         Play.InFoyer(1);
+        Play.Player(1).health.IsInvinciable();
         Room foyer = Play.Current();
         Room boss = foyer.GetNextRoomByDirection(DOOR_DIRECTION.NORTH);
         Play.Run("1 move 0 1", "wait 0.7", "1 move 0 0");
@@ -95,6 +96,7 @@ public class GameTests
     public void ThreeGemsOpenTheBossDoorOnReturningToTheFoyer()
     {
         Play.InFoyer(1);
+        Play.Player(1).health.IsInvinciable();
         Play.Run("gem", "wait 1.1", "gem", "wait 1.1", "gem", "wait 1.1");
         Assert.Equal("Gems 3", Play.Find<Image>("GemImage").sprite.name);
         FoyerRoom foyer = Object.FindObjectsOfType<FoyerRoom>()[0];

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -42,9 +43,11 @@ public static class Play
     }
 
     /// <summary>A new game with the given number of players, spawned in the foyer.</summary>
-    public static string InFoyer(int players)
+    public static string InFoyer(int players, bool fireTrap = true)
     {
-        return Start("GameScene", new[] { "submit", "wait 1" }.Concat(Enumerable.Repeat("join", players)).Concat(new[] { "1 start", "wait 2" }).ToArray());
+        string output = Start("GameScene", new[] { "submit", "wait 1" }.Concat(Enumerable.Repeat("join", players)).ToArray());
+        Find<FireTrap>().gameObject.SetActive(fireTrap);
+        return output + Run("1 start", "wait 2");
     }
 
     public static T Find<T>(string name = null) where T : UnityEngine.Object
@@ -65,5 +68,28 @@ public static class Play
     public static AI[] EnemiesIn(Room room)
     {
         return UnityEngine.Object.FindObjectsOfType<AI>().Where(e => e.transform.parent == room.transform).ToArray();
+    }
+
+    /// <summary>A copy of one of the level factory's prefabs, placed in the room at origin, as the rooms place them.</summary>
+    public static T Spawn<T>(string pool, Vector3 position, bool enabled, string name = "") where T : Component
+    {
+        object prefabs = typeof(LevelFactory).GetField(pool, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(LevelFactory.Instance);
+        T prefab = ((System.Collections.IEnumerable)prefabs).Cast<T>().First(p => p.name.Contains(name));
+        T copy = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity, Current().transform);
+        if (copy is UnityEngine.Behaviour b)
+        {
+            b.enabled = enabled;
+        }
+        return copy;
+    }
+
+    /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
+    public static bool Until(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += GameHost.FrameTime)
+        {
+            Run("wait " + GameHost.FrameTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+        return condition();
     }
 }
