@@ -52,7 +52,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { triggers.Add(name); }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool value) && value; }
 
         public void Play(string stateName) { Enter(states.FirstOrDefault(s => s.name == stateName)); }
 

@@ -48,7 +48,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
-            Time.unscaledTime += deltaTime;
             Time.time += Time.deltaTime;
 
             foreach (MonoBehaviour m in Live<MonoBehaviour>().Where(m => m.awoken && !m.started && m.isActiveAndEnabled))
@@ -250,7 +249,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 
