@@ -63,6 +63,7 @@ public class EnemyTests
         Play.InFoyer(1, false);
         Play.Player(1).health.IsInvinciable();
         Room foyer = Play.Current();
+        ((FoyerRoom)foyer).UnlockBossDoor();
         Play.Run("1 move 0 1", "wait 0.7", "1 move 0 0", "1 use", "wait 2.1");
         Room boss = Play.Current();
         AI[] enemies = Play.EnemiesIn(boss);

@@ -71,6 +71,7 @@ public class GameTests
         Play.Player(1).health.IsInvinciable();
         Room foyer = Play.Current();
         Room boss = foyer.GetNextRoomByDirection(DOOR_DIRECTION.NORTH);
+        ((FoyerRoom)foyer).UnlockBossDoor();
         Play.Run("1 move 0 1", "wait 0.7", "1 move 0 0");
         Assert.True(Play.Player(1).transform.Find("DoorHint").gameObject.activeSelf);
         Play.Run("1 use", "wait 1");
@@ -97,21 +98,34 @@ public class GameTests
     {
         Play.InFoyer(1);
         Play.Player(1).health.IsInvinciable();
+        FoyerRoom foyer = Object.FindObjectsOfType<FoyerRoom>()[0];
+        GameObject hint = Play.Player(1).transform.Find("DoorHint").gameObject;
         Play.Run("gem", "wait 1.1", "gem", "wait 1.1", "gem", "wait 1.1");
         Assert.Equal("Gems 3", Play.Find<Image>("GemImage").sprite.name);
-        FoyerRoom foyer = Object.FindObjectsOfType<FoyerRoom>()[0];
-        Play.Run("1 move 0 1", "wait 0.7", "1 move 0 0", "1 use", "wait 2.1");
-        Play.Run("1 move 0 -1", "wait 0.3", "1 move 0 0", "1 use", "wait 2.1");
+        Play.Run("1 move 0 1", "wait 0.7", "1 move 0 0");
+        Assert.False(hint.activeSelf);
+        Play.Run("1 use", "wait 2.1");
+        Assert.Same(foyer, Play.Current());
+
+        DOOR_DIRECTION side = new[] { DOOR_DIRECTION.EAST, DOOR_DIRECTION.SOUTH, DOOR_DIRECTION.WEST }
+            .First(d => foyer.GetNextRoomByDirection(d) != null && Play.Door(foyer, d).gameObject.activeSelf);
+        Play.Through(side);
+        Assert.Same(foyer.GetNextRoomByDirection(side), Play.Current());
+        Play.Through(Utility.GetOppositeDirection(side));
+        Assert.Same(foyer, Play.Current());
         Assert.False(foyer.animator.GetCurrentAnimatorStateInfo(0).IsName("Open"));
         Play.Run("wait 1.1");
         Assert.True(foyer.animator.GetCurrentAnimatorStateInfo(0).IsName("Open"));
         Assert.All(Enumerable.Range(1, 3), i => Assert.Equal(foyer.BossDoor.position, Play.Find<Transform>("Gem Slot " + i).position));
+        Play.Through(DOOR_DIRECTION.NORTH);
+        Assert.Same(foyer.GetNextRoomByDirection(DOOR_DIRECTION.NORTH), Play.Current());
     }
 
     [Fact]
     public void WhenEveryPlayerIsDeadTheGameSceneLoadsAgain()
     {
         Play.InFoyer(2);
+        Object.FindObjectsOfType<FoyerRoom>()[0].UnlockBossDoor();
         GameManager before = GameManager.instance;
         Play.Player(1).health.Kill();
         Play.Run("wait 0.1");
@@ -122,5 +136,7 @@ public class GameTests
         Assert.False(GameManager.instance.InGame());
         Assert.Equal(1, Play.Find<TextMeshPro>("Title").color.a);
         Assert.Empty(Object.FindObjectsOfType<PlayerCharacter>());
+        Play.Run("submit", "wait 0.1");
+        Assert.False(Play.Door(Object.FindObjectsOfType<FoyerRoom>()[0], DOOR_DIRECTION.NORTH).GetComponent<BoxCollider2D>().enabled);
     }
 }

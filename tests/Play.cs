@@ -65,6 +65,20 @@ public static class Play
         return UnityEngine.Object.FindObjectsOfType<Room>().First(r => r.transform.position == Vector3.zero);
     }
 
+    /// <summary>The frame of a room's door, named as the scene names it.</summary>
+    public static Transform Door(Room room, DOOR_DIRECTION direction)
+    {
+        string name = direction.ToString();
+        return room.transform.Find(name[0] + name.Substring(1).ToLower() + " Door");
+    }
+
+    /// <summary>Player 1 steps into the door of the room at origin, uses it and waits out the slide.</summary>
+    public static void Through(DOOR_DIRECTION direction)
+    {
+        Player(1).transform.position = Door(Current(), direction).position;
+        Run("wait 0.1", "1 use", "wait 2.1");
+    }
+
     public static AI[] EnemiesIn(Room room)
     {
         return UnityEngine.Object.FindObjectsOfType<AI>().Where(e => e.transform.parent == room.transform).ToArray();
