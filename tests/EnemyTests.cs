@@ -67,13 +67,11 @@ public class EnemyTests
         Play.Run("1 move 0 1", "wait 0.7", "1 move 0 0", "1 use", "wait 2.1");
         Room boss = Play.Current();
         AI[] enemies = Play.EnemiesIn(boss);
-        Play.Player(1).transform.position = new Vector3(0, -2.5f);
-        Play.Run("wait 0.1", "1 use", "wait 2.1");
+        Play.Through(DOOR_DIRECTION.SOUTH);
         Assert.Same(foyer, Play.Current());
         Assert.All(enemies, e => Assert.False(e.enabled));
         Object.Destroy(enemies[0].gameObject);
-        Play.Player(1).transform.position = new Vector3(0, 2.7f);
-        Play.Run("wait 0.1", "1 use", "wait 2.1");
+        Play.Through(DOOR_DIRECTION.NORTH);
         Assert.Same(boss, Play.Current());
         Assert.All(enemies.Skip(1), e => Assert.True(e.enabled));
         var list = (System.Collections.Generic.List<AI>)typeof(Room).GetField("_enemiesInRoom", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(boss);
