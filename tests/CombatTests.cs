@@ -108,9 +108,9 @@ public class CombatTests
         Transform banner = Play.Find<MoveUpDown>().transform;
         float y = banner.position.y;
         Play.Run("wait 1.5");
-        Assert.Equal(y + 1.5f, banner.position.y, 1);
+        Assert.Equal(y + 1.5f, banner.position.y, 0.1f);
         Play.Run("wait 1.5");
-        Assert.Equal(y, banner.position.y, 1);
+        Assert.Equal(y, banner.position.y, 0.1f);
         Assert.DoesNotContain("Exception", Play.Run("click 960 540", "click 0 0"));
     }
 }
