@@ -95,9 +95,15 @@ public class CombatTests
         Assert.Equal(14, GameHost.HealthOf(player.health));
         Play.Run("wait 2");
         Assert.Equal(12, GameHost.HealthOf(player.health));
-        player.transform.position = tile.position + new Vector3(0, 3);
+        Vector3 away = tile.position + new Vector3(0, 3);
+        player.transform.position = away;
+        Play.Run("wait 0.1");
+        player.transform.position = tile.position;
+        Play.Run("wait 1.5");
+        Assert.Equal(10, GameHost.HealthOf(player.health));
+        player.transform.position = away;
         Play.Run("wait 3");
-        Assert.Equal(11, GameHost.HealthOf(player.health));
+        Assert.Equal(10, GameHost.HealthOf(player.health));
     }
 
     [Fact]

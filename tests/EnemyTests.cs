@@ -23,11 +23,19 @@ public class EnemyTests
         Assert.NotEqual(start, floater.transform.position);
         Play.Run("wait 3.1");
         Assert.Equal(-wander, floater.wanderTarget.Value);
+        // A point up and to the right is faced without flipping, when wandering and when chasing.
+        floater.wanderTarget = (Vector2)floater.transform.position + new Vector2(2, 2);
+        floater.spriteRenderer.flipX = true;
+        Play.Run("wait 0.2");
+        Assert.False(floater.spriteRenderer.flipX);
 
-        player.transform.position = floater.transform.position + new Vector3(1.8f, 0);
+        floater.spriteRenderer.flipX = true;
+        floater.transform.position = new Vector3(-2, -2);
+        player.transform.position = new Vector3(-0.2f, -1.6f);
         string output = Play.Run("wait 0.1");
         Assert.Contains(player.gameObject, floater.targets);
         Assert.Null(floater.wanderTarget);
+        Assert.False(floater.spriteRenderer.flipX);
         Assert.True(Play.Until(() => floater.animator.GetCurrentAnimatorStateInfo(0).IsName("SlimeDestruct"), 2));
         Assert.True(Vector3.Distance(player.transform.position, floater.transform.position) < 0.42f);
         Assert.False(floater.GetComponent<CircleCollider2D>().enabled);
@@ -67,15 +75,21 @@ public class EnemyTests
         Play.Run("1 move 0 1", "wait 0.7", "1 move 0 0", "1 use", "wait 2.1");
         Room boss = Play.Current();
         AI[] enemies = Play.EnemiesIn(boss);
+        AI template = Play.Spawn<AI>("_turretPool", Vector3.zero, false);
+        boss.GenerateTurretEnemy(template, boss);
+        Object.Destroy(template.gameObject);
         Play.Through(DOOR_DIRECTION.SOUTH);
         Assert.Same(foyer, Play.Current());
         Assert.All(enemies, e => Assert.False(e.enabled));
+        AI turret = Play.EnemiesIn(boss).Except(enemies).Single();
         Object.Destroy(enemies[0].gameObject);
         Play.Through(DOOR_DIRECTION.NORTH);
         Assert.Same(boss, Play.Current());
-        Assert.All(enemies.Skip(1), e => Assert.True(e.enabled));
+        Assert.All(enemies.Skip(1).Append(turret), e => Assert.True(e.enabled));
         var list = (System.Collections.Generic.List<AI>)typeof(Room).GetField("_enemiesInRoom", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(boss);
         Assert.Equal(enemies.Length - 1, list.Count);
+        Play.Through(DOOR_DIRECTION.SOUTH);
+        Assert.False(turret.enabled);
     }
 
     [Fact]
@@ -96,6 +110,21 @@ public class EnemyTests
         Assert.True(floater.Behaviours[2].resetSequence);
         Assert.NotNull(floater.wanderTarget);
         Assert.DoesNotContain("Exception", output);
+
+        // No behaviours, a reset at the first key that runs nothing, and orders not starting at 0.
+        new GameObject("Empty").AddComponent<AI>();
+        GameObject resetting = new GameObject("Resetting");
+        resetting.transform.position = new Vector3(100, 100);
+        resetting.AddComponent<AI>();
+        resetting.AddComponent<SelfDestructBehaviour>().resetSequence = true;
+        GameObject gapped = new GameObject("Gapped");
+        gapped.transform.position = new Vector3(100, 100);
+        AI gappedAI = gapped.AddComponent<AI>();
+        gapped.AddComponent<WanderTargetBehaviour>().order = 1;
+        System.Threading.Tasks.Task<string> frames = System.Threading.Tasks.Task.Run(() => Play.Run("wait 0.5"));
+        Assert.True(frames.Wait(System.TimeSpan.FromSeconds(20)), "a sequence never yielded");
+        Assert.DoesNotContain("Exception", frames.Result);
+        Assert.NotNull(gappedAI.wanderTarget);
     }
 
     [Fact]

@@ -100,25 +100,32 @@ public class AI : MonoBehaviour
         while (CharacterHealth.Alive)
         {
             int i = 0;
-            // Behaviours[i] looks entries up by key, not by position. Order keys must run 0,1,2
-            // without gaps for every entry to be reached.
+            // i is a position in key order, so order keys may have gaps.
             while (i < Behaviours.Count)
             {
-                if (Behaviours[i].aiReference == null)
-                    Behaviours[i].aiReference = this;
+                Behaviour behaviour = Behaviours.Values.ElementAt(i);
+                if (behaviour.aiReference == null)
+                    behaviour.aiReference = this;
                 // The action coroutine runs to completion before the next behaviour is checked.
-                if (Behaviours[i].executeAction())
-                    yield return StartCoroutine(Behaviours[i].action());
-                // resetSequence sends evaluation back to key 0 without yielding. Otherwise a frame
-                // passes before the next key.
-                if (Behaviours[i].resetSequence)
+                if (behaviour.executeAction())
+                    yield return StartCoroutine(behaviour.action());
+                // resetSequence sends evaluation back to the first key, without yielding unless it
+                // is the first key itself. Otherwise a frame passes before the next key.
+                if (behaviour.resetSequence)
+                {
+                    if (i == 0)
+                        yield return null;
                     i = 0;
+                }
                 else
                 {
                     i++;
                     yield return null;
                 }
             }
+            // With no behaviours a frame still passes before the next round.
+            if (Behaviours.Count == 0)
+                yield return null;
         }
         Destroy(gameObject);
     }

@@ -85,6 +85,7 @@ public class LevelFactory : MonoBehaviour
 		int max_rooms_current_level = BASE_MAX_ROOMS * (level_number + 1);
 		int[] uniqueNumbers = new int[3];
 		RNG.Random.GetUniqueRandomNumbers(1, max_rooms_current_level, 3, uniqueNumbers);
+		System.Array.Sort(uniqueNumbers); // Queued in the order roomIndex reaches them
 		Queue<int> specialRoomQueue = new Queue<int>(); // Create queue for numbers
 		for (int i = 0; i < 3; i++)
 		{
@@ -99,8 +100,9 @@ public class LevelFactory : MonoBehaviour
 			int roomLayoutChoice;
 			
 			// Is the next room count Queued for a specialized room
-			if (specialRoomQueue.Count > 0 && specialRoomQueue.Dequeue() == roomIndex)
+			if (specialRoomQueue.Count > 0 && specialRoomQueue.Peek() == roomIndex)
 			{
+				specialRoomQueue.Dequeue();
 				// Layout 0 is used for the reserved indices.
 				roomLayoutChoice = 0;
 			}

@@ -30,6 +30,7 @@ public class PlayerCharacter : Character
 
     private string currentDoorName = string.Empty;
     private bool allowTrapDamage;
+    private Coroutine trapTimer;
 
     protected void Awake()
     {
@@ -76,21 +77,19 @@ public class PlayerCharacter : Character
             ToggleHintGameObject(true);
         }
 
-        // The first hit is immediate, then StartTimer deals 1 per second until exit sets
-        // allowTrapDamage again.
+        // The first hit is immediate, then StartTimer deals 1 per second until exit stops it and
+        // sets allowTrapDamage again.
         if (other.transform.CompareTag("Trap") && allowTrapDamage)
         {
             allowTrapDamage = false;
             health.TakeDamage(1);
-            StartCoroutine(StartTimer());
+            trapTimer = StartCoroutine(StartTimer());
         }
     }
     private IEnumerator StartTimer()
     {
         while(!allowTrapDamage)
         {
-            // The wait comes before the check on each loop, so leaving inside the second still
-            // takes one more hit.
             yield return new WaitForSeconds(1);
 
             health.TakeDamage(1);
@@ -109,6 +108,7 @@ public class PlayerCharacter : Character
         if (collision.transform.CompareTag("Trap") && !allowTrapDamage)
         {
             allowTrapDamage = true;
+            StopCoroutine(trapTimer);
         }
     }
 }

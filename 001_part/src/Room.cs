@@ -367,6 +367,19 @@ public class Room : MonoBehaviour
                 _enemiesInRoom.Remove(_enemiesInRoom[i]);
             }
         }
+
+        // Turrets are switched off the same way.
+        for (int i = _turretsInRoom.Count - 1; i >= 0; i--)
+        {
+            if (_turretsInRoom[i])
+            {
+                _turretsInRoom[i].enabled = false;
+            }
+            else
+            {
+                _turretsInRoom.RemoveAt(i);
+            }
+        }
     }
 
     [System.Obsolete]

@@ -23,9 +23,9 @@ public class SeekTillInRangeBehaviour : Behaviour
             transform.Find("LineOfSight").rotation = Quaternion.Euler(0f, 0f, rotationZ + 90);
             float rotation = transform.Find("LineOfSight").rotation.eulerAngles.z;
             float tempValue = rotation > 360 ? 360 - rotation : rotation < 0 ? 360 + rotation : rotation;
-            // Only angles in (0, 90] leave the sprite unflipped. A target to the right gives 0 +
+            // Only angles in (0, 180] leave the sprite unflipped. A target to the right gives 0 +
             // 90 = 90, not flipped; one to the left gives 270, flipped.
-            if(tempValue <= 90 && tempValue > 0)
+            if(tempValue <= 180 && tempValue > 0)
                 aiReference.spriteRenderer.flipX = false;
             else
                 aiReference.spriteRenderer.flipX = true;

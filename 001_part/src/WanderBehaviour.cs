@@ -25,9 +25,9 @@ public class WanderBehaviour : Behaviour
             // it back into that range before the facing test.
             float posZ = eulerZ > 360f ? 360f - eulerZ : eulerZ < 0 ? 360 + eulerZ : eulerZ;
 
-            // The sprite faces its default way only for a line-of-sight angle in (0, 90]; every
-            // other angle, including exactly 0, flips it.
-            if (posZ <= 90 && posZ > 0)
+            // The sprite faces its default way only for a line-of-sight angle in (0, 180], a target
+            // to the right; every other angle, including exactly 0, flips it.
+            if (posZ <= 180 && posZ > 0)
             {
                 aiReference.spriteRenderer.flipX = false;
             }
