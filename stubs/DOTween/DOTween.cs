@@ -1,4 +1,4 @@
-// A small working replacement for DOTween (DG.Tweening), written from what 001_part calls:
+// A small working replacement for DOTween (DG.Tweening), written from what the game calls:
 // tweens of position, scale, alpha and material floats, sequences, loops, eases, completion
 // callbacks and unscaled updates. Host.RunFrame updates every playing tween once a frame.
 using System;

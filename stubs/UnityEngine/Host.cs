@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop: not a Unity API. The host (the example's start, and the
 // tests) registers scenes and drives frames through Host.RunFrame; everything else in this folder
-// is the part of the engine that 001_part calls.
+// is the part of the engine that the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

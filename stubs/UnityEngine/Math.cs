@@ -1,5 +1,5 @@
 // Stand-in for Unity's math types (Vector2, Vector3, Quaternion, Color, Mathf, Random,
-// LayerMask): only the members and operators that 001_part uses.
+// LayerMask): only the members and operators that the game uses.
 using System;
 
 namespace UnityEngine

@@ -1,6 +1,6 @@
 // Stand-in for Unity's object model (Object, GameObject, Component, Transform, Behaviour,
 // MonoBehaviour and the attributes the scripts carry). Plain C#, no engine behind it: only what
-// 001_part calls. Objects live in one scene that Host runs frame by frame.
+// the game calls. Objects live in one scene that Host runs frame by frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
