@@ -314,14 +314,14 @@ public class GameManager : MonoBehaviour
 		player_select_mode = true;
 	}
 
-	bool temp = false;
+	bool newGameRequested = false;
 
 	private void Update()
 	{
 		// The latch makes Submit start a new game only once per scene load.
-		if (!temp && Input.GetButton("Submit"))
+		if (!newGameRequested && Input.GetButton("Submit"))
 		{
-			temp = true;
+			newGameRequested = true;
 			StartNewGame();
 		}
 		if (currentPlayers.Count > 0 && InGame() && !InPlayerSelect())

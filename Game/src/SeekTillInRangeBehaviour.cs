@@ -22,10 +22,10 @@ public class SeekTillInRangeBehaviour : Behaviour
             // direction to the target.
             transform.Find("LineOfSight").rotation = Quaternion.Euler(0f, 0f, rotationZ + 90);
             float rotation = transform.Find("LineOfSight").rotation.eulerAngles.z;
-            float tempValue = rotation > 360 ? 360 - rotation : rotation < 0 ? 360 + rotation : rotation;
+            float posZ = rotation > 360 ? 360 - rotation : rotation < 0 ? 360 + rotation : rotation;
             // Only angles in (0, 180] leave the sprite unflipped. A target to the right gives 0 +
             // 90 = 90, not flipped; one to the left gives 270, flipped.
-            if(tempValue <= 180 && tempValue > 0)
+            if(posZ <= 180 && posZ > 0)
                 aiReference.spriteRenderer.flipX = false;
             else
                 aiReference.spriteRenderer.flipX = true;

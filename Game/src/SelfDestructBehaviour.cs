@@ -4,7 +4,7 @@ using UnityEngine;
 public class SelfDestructBehaviour : Behaviour
 {
     public float detectionRadius = .17f;
-    CharacterHealth character;
+    CharacterHealth targetHealth;
     public int damage = 5;
 
     public override IEnumerator action()
@@ -29,7 +29,7 @@ public class SelfDestructBehaviour : Behaviour
         Collider2D runOverlap = getCollidedPlayer();
         if (runOverlap != null && runOverlap.gameObject.GetComponent<PlayerCharacter>())
         {
-            character = runOverlap.gameObject.GetComponent<PlayerCharacter>().health;
+            targetHealth = runOverlap.gameObject.GetComponent<PlayerCharacter>().health;
             Debug.Log("In range of self destruct");
             return true;
         }
