@@ -366,8 +366,7 @@ public class GameManager : MonoBehaviour
 
 	public PlayerCharacter GetRandomPlayer()
 	{
-		PlayerCharacter player = Utility.RandomElement<PlayerCharacter>(currentPlayers);
-		return player;
+		return Utility.RandomElement<PlayerCharacter>(currentPlayers);
 	}
 
 	public List<PlayerCharacter> GetCurrentPlayers()

@@ -60,8 +60,7 @@ public class LevelFactory : MonoBehaviour
 
 	public int GenerateFloaterEnemyCount()
 	{
-		int value = Random.Range(2, 7);
-		return value;
+		return Random.Range(2, 7);
 	}
 
 	public Room CreateLevel( int level_number=0 )

@@ -313,7 +313,7 @@ public class Room : MonoBehaviour
         }
 
         //This resolves an error of remove and modifying the same list in the previous loop
-        doors_to_remove.ForEach(new System.Action<DOOR_DIRECTION>((DOOR_DIRECTION dir) => { _availableConnections.Remove(dir); }));
+        doors_to_remove.ForEach((DOOR_DIRECTION dir) => { _availableConnections.Remove(dir); });
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public class ShowerShotBehavior : Behaviour
             {
                 if (projectile != null)
                 {
-                    var temp = Instantiate(projectile, transform.position + new Vector3(.155f, .171f),
+                    Instantiate(projectile, transform.position + new Vector3(.155f, .171f),
                         Quaternion.Euler(0, 0, (45f / numOfProjectiles * (direction * i))), transform);
                     yield return new WaitForSeconds(.02f);
                 }

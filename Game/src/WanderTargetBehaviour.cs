@@ -16,7 +16,7 @@ public class WanderTargetBehaviour : Behaviour
         // something clears it.
         if (!aiReference.wanderTarget.HasValue)
         {
-            RaycastHit2D[] hits = Physics2D.RaycastAll((Vector2)transform.position, Random.insideUnitCircle.normalized,
+            RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position, Random.insideUnitCircle.normalized,
             raycastLength);
             RaycastHit2D hit = new RaycastHit2D();
             foreach (RaycastHit2D h in hits)

@@ -169,7 +169,7 @@ namespace RNG {
 
 		/* generates a random number on (0,1)-real-interval */
 		private double genrand_real3() {
-		    return (((double)genrand_int32() + 0.5)*(1.0/(ULONG_MAX+1.0)));
+		    return ((genrand_int32() + 0.5)*(1.0/(ULONG_MAX+1.0)));
 		}
 
 		/* generates a random number on [0,1) with 53-bit resolution*/
