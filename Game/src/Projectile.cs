@@ -14,7 +14,7 @@ public class Projectile : MonoBehaviour
     void Update()
     {
         // Flies along its local down axis, so the rotation set at spawn decides the heading.
-        GetComponent<Movement>().Move(transform.rotation*new Vector2(0f,-1f)); 
+        GetComponent<Movement>().Move(transform.rotation*Vector2.down); 
     }
     private void OnTriggerEnter2D(Collider2D col)
     {

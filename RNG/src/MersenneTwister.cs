@@ -28,9 +28,9 @@ namespace RNG {
 		/// ulong is 64 bits here, so this 32-bit mask is applied after each product to keep every
 		/// word within 32 bits.
 		/// </summary>
-		private const ulong ULONG_MAX = 4294967295;
+		private const ulong ULONG_MAX = uint.MaxValue;
 
-		private const int UNINITIALIZED = 2147483647;
+		private const int UNINITIALIZED = int.MaxValue;
 		
 		private object threadSafeLock;
 		
