@@ -39,7 +39,7 @@ public class CharacterInputController : MonoBehaviour
     }
 
     /// <summary>
-    /// The Input System PlayerInput component calls these by message name. The renamed methods must
+    /// The Input System PlayerInput component calls these by message name. The method names must
     /// match the action names.
     /// </summary>
     private void OnMove(InputValue value)

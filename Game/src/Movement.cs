@@ -9,7 +9,7 @@ public class Movement : MonoBehaviour, IMovement
     public bool canFlipDirection = true;
 
     /// <summary>
-    /// playerMask and dodgeDistence are set here but not read by any shown method.
+    /// playerMask is set here but nothing reads it.
     /// </summary>
     [SerializeField] private LayerMask playerMask;
 
@@ -103,8 +103,8 @@ public class Movement : MonoBehaviour, IMovement
     {
         if (direction.normalized == -Vector2.zero || !canMove) return;
 
-        // canMove is not reset anywhere shown, so after a dodge Move is ignored until something
-        // else sets it true.
+        // The Dodge state sets canMove back on exit, so Move is ignored until the dodge animation
+        // ends.
         canMove = false;
 
         animator?.SetBool("isMoving", false);

@@ -4,7 +4,7 @@ public class Weapon
 {
     public int damage = 1;
     /// <summary>
-    /// Durability is set up here but not used by the shown code.
+    /// Durability is set up here but nothing reads it.
     /// </summary>
     public Count durability = new Count(10);
 }
